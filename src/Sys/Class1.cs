@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Text;
 using System.Windows.Forms;
 
 namespace Sys
@@ -179,7 +180,7 @@ namespace Sys
         [DllImport("USB2850E.DLL")]
         public static extern int USB2850E_SaveIPAddress(Char[] szIP);
         [DllImport("USB2850E.DLL")]
-        public static extern int USB2850E_LoadIPAddress(Char[] szIP);
+        public static extern int USB2850E_LoadIPAddress([Out] Char[] szIP);
 
         [DllImport("USB2850E.DLL")]
         public static extern int USB2850E_WriteDeviceDA(IntPtr hDevice, Int16 nDAData, int nDAChannel);
@@ -220,7 +221,7 @@ namespace Sys
         [DllImport("USB2850E.DLL")]
         public static extern int USB2850E_SaveParaString(IntPtr hDevice, String strParaName, String strParaVal);
         [DllImport("USB2850E.DLL")]
-        public static extern int USB2850E_LoadParaString(IntPtr hDevice, String strParaName, String strParaVal, String strDefaultVal);
+        public static extern int USB2850E_LoadParaString(IntPtr hDevice, String strParaName, StringBuilder strParaVal, String strDefaultVal);
 #endregion
 
     }
