@@ -186,7 +186,7 @@ int USB2850E_RetDeviceDO(DEVICE *pDevice, unsigned char *bDOSts)
 void *USB2850E_CreateFileObject(DEVICE *pDevice, const char *strFileName, int Mode)
 {
     static const int Access[] = { O_RDONLY, O_WRONLY, O_RDWR };
-    if ((Mode & ~0x1000) > 2)
+    if ((unsigned int)(Mode & ~0x1000) > 2)
         return (void *)-1;
     return (void *)(intptr_t)open(strFileName, Access[Mode & ~0x1000] | (Mode & 0x1000 ? O_CREAT | O_TRUNC : 0), 0644);
 }
