@@ -39,6 +39,7 @@ namespace Tests
         [Fact]
         public void ShowsFactorySettingsAndLeavesThemOnN()
         {
+            Assert.Contains("TCP:8000", Run("\n"));
             string strOutput = Run("n\n");
             Assert.Contains("IP:127.0.0.2", strOutput);
             Assert.Contains("SubnetMask:255.0.0.0", strOutput);
@@ -53,7 +54,10 @@ namespace Tests
         [Fact]
         public void ChangesSettingsAndShowsThemOnNextStart()
         {
-            string strOutput = Run("Y\n10.1.2.3\n255.255.0.0\n10.1.0.1\n00-11-22-33-44-55\n9001\n");
+            string strOutput = Run("Y\n10.1.2.3\n255.255.0.0\n10.1.0.1\n00-11-22-33-44-55\nport\n");
+            Assert.Contains("Modify failed!", strOutput);
+            Assert.False(File.Exists(strDeviceFile));
+            strOutput = Run("Yes\n10.1.2.3\n255.255.0.0\n10.1.0.1\n00-11-22-33-44-55\n9001\n");
             Assert.Contains("Modify successful!", strOutput);
             strOutput = Run("n\n");
             Assert.Contains("IP:10.1.2.3\n", strOutput);

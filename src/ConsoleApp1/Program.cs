@@ -405,7 +405,8 @@ namespace Sys
             USB2850.DEVICE_NET_INFO NewDeviceinfo;
             NewDeviceinfo = DeviceInfo;
             Console.WriteLine("Modify IP?(Y/N)");
-            char flag = Convert.ToChar(Console.ReadLine());
+            string Answer = Console.ReadLine();
+            char flag = String.IsNullOrEmpty(Answer) ? 'N' : Answer[0];
             if (flag == 'Y' || flag == 'y')
             {
                 //IP
@@ -498,10 +499,10 @@ namespace Sys
                 //TCPPort
                 System.Console.WriteLine("%");
                 Console.WriteLine("Please input new TCPPort:");
-                NewDeviceinfo.wTCPPort = Convert.ToUInt16(Console.ReadLine());
+                bool PortValid = UInt16.TryParse(Console.ReadLine(), out NewDeviceinfo.wTCPPort);
                 System.Console.WriteLine("%");
 
-                if (USB2850.USB2850_SetNetCfg(hDevice, ref NewDeviceinfo) <= 0)
+                if (!PortValid || USB2850.USB2850_SetNetCfg(hDevice, ref NewDeviceinfo) <= 0)
                     System.Console.WriteLine("Modify failed!");
                 else
                     System.Console.WriteLine("Modify successful!");
