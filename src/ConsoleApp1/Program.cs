@@ -411,7 +411,7 @@ namespace Sys
             {
                 //IP
                 Console.WriteLine("Please input new IP:");
-                string New_IP = Convert.ToString(Console.ReadLine()); Array.Clear(IP, 0, IP.Length); New_IP.CopyTo(0, IP, 0, New_IP.Length);
+                string New_IP = Console.ReadLine(); Array.Clear(IP, 0, IP.Length); New_IP.CopyTo(0, IP, 0, New_IP.Length);
                 NewDeviceinfo.strIP0 = IP[0];
                 NewDeviceinfo.strIP1 = IP[1];
                 NewDeviceinfo.strIP2 = IP[2];
@@ -432,7 +432,7 @@ namespace Sys
                 //SubnetMask
                 System.Console.WriteLine("%");
                 Console.WriteLine("Please input new SubnetMask:");
-                string New_SubnetMask = Convert.ToString(Console.ReadLine()); Array.Clear(SubnetMask, 0, SubnetMask.Length); New_SubnetMask.CopyTo(0, SubnetMask, 0, New_SubnetMask.Length);
+                string New_SubnetMask = Console.ReadLine(); Array.Clear(SubnetMask, 0, SubnetMask.Length); New_SubnetMask.CopyTo(0, SubnetMask, 0, New_SubnetMask.Length);
                 NewDeviceinfo.strSubnetMask0 = SubnetMask[0];
                 NewDeviceinfo.strSubnetMask1 = SubnetMask[1];
                 NewDeviceinfo.strSubnetMask2 = SubnetMask[2];
@@ -453,7 +453,7 @@ namespace Sys
                 //Gateway
                 System.Console.WriteLine("%");
                 Console.WriteLine("Please input new Gateway:");
-                string New_Gateway = Convert.ToString(Console.ReadLine()); Array.Clear(Gateway, 0, Gateway.Length); New_Gateway.CopyTo(0, Gateway, 0, New_Gateway.Length);
+                string New_Gateway = Console.ReadLine(); Array.Clear(Gateway, 0, Gateway.Length); New_Gateway.CopyTo(0, Gateway, 0, New_Gateway.Length);
                 NewDeviceinfo.strGateway0 = Gateway[0];
                 NewDeviceinfo.strGateway1 = Gateway[1];
                 NewDeviceinfo.strGateway2 = Gateway[2];
@@ -474,7 +474,7 @@ namespace Sys
                 //MAC
                 System.Console.WriteLine("%");
                 Console.WriteLine("Please input new MAC:");
-                string New_MAC = Convert.ToString(Console.ReadLine()); Array.Clear(MAC, 0, MAC.Length); New_MAC.CopyTo(0, MAC, 0, New_MAC.Length);
+                string New_MAC = Console.ReadLine(); Array.Clear(MAC, 0, MAC.Length); New_MAC.CopyTo(0, MAC, 0, New_MAC.Length);
                 NewDeviceinfo.strMAC0 = MAC[0];
                 NewDeviceinfo.strMAC1 = MAC[1];
                 NewDeviceinfo.strMAC2 = MAC[2];
